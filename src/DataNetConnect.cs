@@ -83,7 +83,7 @@ namespace DataNetSatellite {
 
                 foreach (ResFileDirEntry entry in dirFile.Directory)
                 {
-                    string upperCaseName = entry.Name.ToUpper();
+                    string upperCaseName = entry.Name.ToUpperInvariant();
                     // The match ignores case, so "database1.init" is accepted too.
                     if (upperCaseName.StartsWith("DATABASE") && upperCaseName.EndsWith(".INIT"))
                     {
@@ -121,7 +121,7 @@ namespace DataNetSatellite {
 									if (verify) {
 										// With Verify, the resolved host name must match the
 										// attribute, ignoring case.
-										if (string.Compare (ipHostEntry.HostName, hostName, true) == 0) {
+										if (string.Compare (ipHostEntry.HostName, hostName, StringComparison.OrdinalIgnoreCase) == 0) {
 											used = true;
 										}
 									}

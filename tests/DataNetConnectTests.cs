@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Xunit;
 using Library;
@@ -45,8 +46,17 @@ public class DataNetConnectTests {
 
 	[Fact]
 	public void DirectoryScanSortsByTitle () {
-		StorageList list = DataNetConnect.GetStorageList (Folder (
-			"Database2.Init", "Title=B", "database1.init", "Title=A", "Other.Init", "Title=C"));
+		// Under Turkish rules "i" upper-cases to a dotted capital; the names must match still.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("tr-TR");
+		StorageList list;
+		try {
+			list = DataNetConnect.GetStorageList (Folder (
+				"Database2.Init", "Title=B", "database1.init", "Title=A", "Other.Init", "Title=C"));
+		}
+		finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal (2, list.Count);
 		Assert.Equal ("database1.init", list [0].i_name);
 		Assert.Equal ("A", list [0].ToString ());
