@@ -53,8 +53,7 @@ namespace DataNetSatellite {
 			string title = item.ToString ();
 			int i;
 			for (i = 0; i < this.list.Count; i++) {
-				string c = ((StorageItem)this.list [i]).ToString ();
-				if (string.Compare (title, c) < 0) {
+				if (string.Compare (title, this.list [i].ToString ()) < 0) {
 					break;
 				}
 			}
